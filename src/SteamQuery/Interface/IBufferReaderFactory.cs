@@ -1,0 +1,7 @@
+namespace SteamQuery.Interface
+{
+    public interface IBufferReaderFactory
+    {
+        IBufferReader CreateBufferReader(byte[] buffer);
+    }
+}

@@ -1,0 +1,7 @@
+namespace SteamQuery.Interface
+{
+    public interface ISteamQueryServiceFactory
+    {
+        ISteamQueryService CreateSteamQueryService();
+    }
+}

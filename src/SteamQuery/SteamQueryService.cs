@@ -1,0 +1,135 @@
+using System;
+using System.Diagnostics;
+using System.Net;
+using System.Net.Sockets;
+using System.Runtime.Serialization;
+using SteamQuery.Interface;
+
+namespace SteamQuery
+{
+    public class SteamQueryService : ISteamQueryService
+    {
+        private readonly Socket _socket;
+
+        private readonly IBufferReaderFactory _bufferReaderFactory;
+
+        public SteamQueryService(IBufferReaderFactory bufferReaderFactory)
+        {
+            this._bufferReaderFactory = bufferReaderFactory;
+            _socket = new Socket(AddressFamily.InterNetwork, SocketType.Dgram, ProtocolType.Udp) 
+            {
+                SendTimeout = 2000,
+                ReceiveTimeout = 2000
+            };
+        }
+
+        public ServerInfo QueryServer(IPEndPoint endPoint)
+        {
+            var request = new byte[]
+            {
+                0xff, 0xff, 0xff, 0xff,
+                (byte) '\x54', (byte) '\x53', (byte) '\x6f', (byte) '\x75', (byte) '\x72', (byte) '\x63', (byte) '\x65', (byte) '\x20', (byte) '\x45', (byte) '\x6e', (byte) '\x67', (byte) '\x69', (byte) '\x6e', (byte) '\x65', (byte) '\x20', (byte) '\x51', (byte) '\x75', (byte) '\x65', (byte) '\x72', (byte) '\x79', (byte) '\x00'
+            };
+            var response = new byte[10 * 1024];
+
+            var stopwatch = new Stopwatch();
+            stopwatch.Start();
+
+            try
+            {
+                _socket.SendTo(request, endPoint);
+            }
+            catch (SocketException e)
+            {
+                throw new SteamQueryServiceException("failed to send query request", e);
+            }
+
+            try
+            {
+                _socket.Receive(response);
+            }
+            catch (SocketException e)
+            {
+                throw new SteamQueryServiceException("failed to receive query response", e);
+            }
+
+            stopwatch.Stop();
+
+            var bufferReader = this._bufferReaderFactory.CreateBufferReader(response);
+
+            bufferReader.Skip(5);
+            var serverInfo = new ServerInfo
+            {
+                Ping = stopwatch.ElapsedMilliseconds,
+                Protocol = bufferReader.ReadByte(),
+                Name = bufferReader.ReadString(),
+                Map = bufferReader.ReadString(),
+                Folder = bufferReader.ReadString(),
+                Game = bufferReader.ReadString(),
+                Id = bufferReader.ReadShort(),
+                Players = bufferReader.ReadByte(),
+                MaxPlayers = bufferReader.ReadByte(),
+                Bots = bufferReader.ReadByte(),
+                ServerType = (ServerType) bufferReader.ReadByte(),
+                ServerEnvironment = (ServerEnvironment) bufferReader.ReadByte(),
+                Visibility = (Visibility) bufferReader.ReadByte(),
+                Vac = (Vac) bufferReader.ReadByte(),
+                Version = bufferReader.ReadString()
+            };
+
+            byte extraDataFlag = bufferReader.ReadByte();
+            if ((extraDataFlag & 0x80) > 0)
+            {
+                serverInfo.Port = bufferReader.ReadShort();
+            }
+
+            if ((extraDataFlag & 0x10) > 0)
+            {
+                serverInfo.SteamId = bufferReader.ReadLong();
+            }
+
+            if ((extraDataFlag & 0x40) > 0)
+            {
+                serverInfo.SourceTvPort = bufferReader.ReadShort();
+                serverInfo.SourceTvName = bufferReader.ReadString();
+            }
+
+            if ((extraDataFlag & 0x20) > 0)
+            {
+                serverInfo.Keywords = bufferReader.ReadString();
+            }
+
+            if ((extraDataFlag & 0x01) > 0)
+            {
+                serverInfo.GameId = bufferReader.ReadLong();
+            }
+
+            return serverInfo;
+        }
+
+        public void Dispose()
+        {
+            _socket.Dispose();
+        }
+    }
+
+    [Serializable]
+    internal class SteamQueryServiceException : Exception
+    {
+        public SteamQueryServiceException()
+        {
+        }
+
+        public SteamQueryServiceException(string message) : base(message)
+        {
+        }
+
+        public SteamQueryServiceException(string message, Exception innerException) : base(message, innerException)
+        {
+        }
+
+        protected SteamQueryServiceException(SerializationInfo info, StreamingContext context) : base(info, context)
+        {
+        }
+    }
+}
