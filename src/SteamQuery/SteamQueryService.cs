@@ -47,6 +47,15 @@ namespace SteamQuery
             try
             {
                 _socket.Receive(response);
+                if (response[4] == 0x41)
+                {
+                    // the server answered with a challenge: ask again with the challenge at the end of the request
+                    var challengeRequest = new byte[request.Length + 4];
+                    request.CopyTo(challengeRequest, 0);
+                    Array.Copy(response, 5, challengeRequest, request.Length, 4);
+                    _socket.SendTo(challengeRequest, endPoint);
+                    _socket.Receive(response);
+                }
             }
             catch (SocketException e)
             {

@@ -1,4 +1,5 @@
-// Stand-in for a Source game server: answers each A2S_INFO request on loopback with an info reply built from a ServerInfo.
+// Stand-in for a Source game server: answers each A2S_INFO request on loopback with an info reply built from a ServerInfo,
+// or, when it asks for a challenge, first with a challenge reply that the request must then carry at its end.
 using System;
 using System.IO;
 using System.Linq;
@@ -17,10 +18,17 @@ namespace SourceServer
 
         private readonly byte[] _reply;
 
-        public SourceServer(int port, ServerInfo serverInfo)
+        private readonly byte[] _challenge;
+
+        public SourceServer(int port, ServerInfo serverInfo, bool challenge)
         {
             _client = new UdpClient(new IPEndPoint(IPAddress.Loopback, port));
             _reply = BuildReply(serverInfo);
+            if (challenge)
+            {
+                _challenge = new byte[] { 0xff, 0xff, 0xff, 0xff, (byte) 'A', 0, 0, 0, 0 };
+                Random.Shared.NextBytes(_challenge.AsSpan(5));
+            }
         }
 
         public int Port
@@ -43,7 +51,11 @@ namespace SourceServer
                     return;
                 }
 
-                if (request.SequenceEqual(Request))
+                if (_challenge != null && request.SequenceEqual(Request))
+                {
+                    _client.Send(_challenge, _challenge.Length, remote);
+                }
+                else if (request.SequenceEqual(_challenge == null ? Request : Request.Concat(_challenge.Skip(5))))
                 {
                     _client.Send(_reply, _reply.Length, remote);
                 }

@@ -17,9 +17,10 @@ namespace SteamQuery.Tests
         }
 
         [Theory]
-        [InlineData(true)]
-        [InlineData(false)]
-        public void QueryServerParsesEveryField(bool extraData)
+        [InlineData(true, false)]
+        [InlineData(false, false)]
+        [InlineData(true, true)]
+        public void QueryServerParsesEveryField(bool extraData, bool challenge)
         {
             var expected = new ServerInfo
             {
@@ -37,7 +38,7 @@ namespace SteamQuery.Tests
                 expected.GameId = 730;
             }
 
-            using (var server = new SourceServer.SourceServer(0, expected))
+            using (var server = new SourceServer.SourceServer(0, expected, challenge))
             using (var service = CreateService())
             {
                 Task.Run(server.Serve);
