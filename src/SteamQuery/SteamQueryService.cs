@@ -28,7 +28,7 @@ namespace SteamQuery
             var request = new byte[]
             {
                 0xff, 0xff, 0xff, 0xff,
-                (byte) '\x54', (byte) '\x53', (byte) '\x6f', (byte) '\x75', (byte) '\x72', (byte) '\x63', (byte) '\x65', (byte) '\x20', (byte) '\x45', (byte) '\x6e', (byte) '\x67', (byte) '\x69', (byte) '\x6e', (byte) '\x65', (byte) '\x20', (byte) '\x51', (byte) '\x75', (byte) '\x65', (byte) '\x72', (byte) '\x79', (byte) '\x00'
+                0x54, 0x53, 0x6f, 0x75, 0x72, 0x63, 0x65, 0x20, 0x45, 0x6e, 0x67, 0x69, 0x6e, 0x65, 0x20, 0x51, 0x75, 0x65, 0x72, 0x79, 0x00
             };
             var response = new byte[10 * 1024];
 
